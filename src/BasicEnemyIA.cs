@@ -238,7 +238,7 @@ public class BasicEnemyIA : BaseInput
                 {
                     if (b_flipOnVoidGround)
                     {
-                        b_fixedOrientation = !b_flipOnVoidGround;
+                        b_fixedOrientation = !b_fixedOrientation;
                         GenericInput.RightHolding = b_fixedOrientation;
                         GenericInput.LeftHolding = !b_fixedOrientation;
                     }
@@ -334,7 +334,7 @@ public class BasicEnemyIA : BaseInput
                 {
                     if (b_flipOnVoidGround)
                     {
-                        b_fixedOrientation = !b_flipOnVoidGround;
+                        b_fixedOrientation = !b_fixedOrientation;
                         GenericInput.RightHolding = b_fixedOrientation;
                         GenericInput.LeftHolding = !b_fixedOrientation;
                     }

@@ -21,7 +21,7 @@ public class WinArea : MonoBehaviour {
 		if(gameCollider.go_master == null)
 			return;
 
-		if(gameCollider.enum_type != ENUM_GameplayColliderType.PLAYER)
+		if(gameCollider.enum_type != GameplayCollider.COLLIDER_TYPE.PLAYER)
 			return;
 
 		if(player_player == null)
