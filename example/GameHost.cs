@@ -19,9 +19,12 @@ namespace Example
 
 		public GameHost(string prefsPath = null)
 		{
+			// A new run starts from a fresh domain, as the engine's play mode does: no object, no
+			// ad shown, no level queued and no screen fade running.
 			EngineLoop.Reset();
 			InterstitialAd.ShowCount = 0;
 			LoadLevel.S_str_level = string.Empty;
+			typeof(StaticMethods).GetField("b_inFade", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			if( prefsPath != null )
 				PlayerPrefs.SetFilePath(prefsPath);
 			Scenes.Register();

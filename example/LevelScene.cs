@@ -1,6 +1,6 @@
 // The level scene: ground with a pit, a wall and two platforms, the player, an enemy of each kind
-// and colour, coins, a tutorial step, the goal, the camera with two parallax layers, the inputs,
-// the controller, the HUD, sound, ads and the shake detector.
+// and colour, coins, the goal, a tutorial step in the tutorial levels, the camera with two parallax
+// layers, the inputs, the controller, the HUD, sound, ads and the shake detector.
 using UnityEngine;
 using static Example.Scenes;
 
@@ -29,6 +29,8 @@ namespace Example
 				MakeItem(40f + i, 3.5f);
 			for( int i = 0; i < 4; i++ )
 				MakeItem(46f + i, 1f);
+			for( int i = 0; i < 14; i++ )
+				MakeItem(88f + i, 1f);
 
 			Player player = MakePlayer();
 
@@ -108,6 +110,9 @@ namespace Example
 			New("DetectShake", null, 0f, 0f).AddComponent<DetectShake>().controller_gameController = controller;
 
 			controller.gameHud_hud = MakeHud(controller);
+			if( id > Level.LEVEL_ID.TUTORIAL_04 )
+				return;
+
 			TutorialTrigger tutorial = New("TutorialJump", null, 4f, 1f).AddComponent<TutorialTrigger>();
 			tutorial.enum_step = TutorialContent.TUTORIAL_STEP.JUMP;
 			tutorial.player_target = player;

@@ -275,11 +275,11 @@ public class BasicEnemyIA : BaseInput
 
                 if(go_rightPoint != null && go_leftPoint != null)
                 {
-                    // The turn points are compared with the player's x, not the enemy's. On the
-                    // frame the target switches, neither direction is held.
+                    // The enemy turns at each point. On the frame the target switches, neither
+                    // direction is held.
                     if (b_goToRightPoint)
                     {
-                        if (player_target.GetPosition().x < go_rightPoint.transform.position.x)
+                        if (enemy_myMaster.GetPosition().x < go_rightPoint.transform.position.x)
                         {
                             GenericInput.RightHolding = true;
                             GenericInput.LeftHolding = false;
@@ -291,7 +291,7 @@ public class BasicEnemyIA : BaseInput
                     }
                     else
                     {
-                        if (player_target.GetPosition().x > go_leftPoint.transform.position.x)
+                        if (enemy_myMaster.GetPosition().x > go_leftPoint.transform.position.x)
                         {
                             GenericInput.RightHolding = false;
                             GenericInput.LeftHolding = true;

@@ -1256,6 +1256,7 @@ public class Player : DynamicObject {
 		this.i_currentLives = this.i_lives;
 		this.i_comboCount = 0;
 		this.i_maxComboCount = 0;
+		this.f_currentInvulnerabilityTime = 0;
 		this.GetCharacterController().detectCollisions = true;
 		SetCurrentVelocity(Vector2.zero);
 		SetPlayerState(PLAYER_STATE.IDLE);
