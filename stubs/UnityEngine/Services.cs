@@ -20,11 +20,6 @@ namespace UnityEngine
             return s_values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return s_values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return s_values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -32,17 +27,9 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { s_values[key] = value; }
 
-        public static void SetFloat(string key, float value) { s_values[key] = value; }
-
         public static void SetString(string key, string value) { s_values[key] = value ?? string.Empty; }
 
-        public static bool HasKey(string key) => s_values.ContainsKey(key);
-
-        public static void DeleteKey(string key) { s_values.Remove(key); }
-
-        public static void DeleteAll() { s_values.Clear(); }
-
-        // Writes "type<TAB>key<TAB>value" lines (type i, f or s; tabs, newlines and backslashes escaped).
+        // Writes "type<TAB>key<TAB>value" lines (type i or s; tabs, newlines and backslashes escaped).
         public static void Save()
         {
             if (string.IsNullOrEmpty(s_filePath))
@@ -52,9 +39,8 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> pair in s_values)
             {
-                string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-                string text = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture)
-                    : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+                string type = pair.Value is int ? "i" : "s";
+                string text = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 sb.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(text)).Append('\n');
             }
             File.WriteAllText(s_filePath, sb.ToString());
@@ -81,10 +67,6 @@ namespace UnityEngine
                 if (parts[0] == "i" && int.TryParse(text, NumberStyles.Integer, Invariant, out int i))
                 {
                     s_values[key] = i;
-                }
-                else if (parts[0] == "f" && float.TryParse(text, NumberStyles.Float, Invariant, out float f))
-                {
-                    s_values[key] = f;
                 }
                 else if (parts[0] == "s")
                 {
