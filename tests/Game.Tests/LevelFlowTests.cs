@@ -9,18 +9,6 @@ namespace Game.Tests
 {
 	public class LevelFlowTests
 	{
-		static List<T> All<T>() where T : Component
-		{
-			List<T> list = new List<T>();
-			foreach( GameObject go in EngineLoop.AllObjects() )
-			{
-				T component = go.GetComponent<T>();
-				if( component != null )
-					list.Add(component);
-			}
-			return list;
-		}
-
 		static void Hold(GameHost host, Player player, float x, float y, int frames)
 		{
 			for( int i = 0; i < frames; i++ )
@@ -35,11 +23,11 @@ namespace Game.Tests
 		/// </summary>
 		static Bullet Shot(GameHost host, Player player, float x, float y)
 		{
-			List<Bullet> list_before = All<Bullet>();
+			List<Bullet> list_before = Play.All<Bullet>();
 			for( int i = 0; i < 150; i++ )
 			{
 				Hold(host, player, x, y, 1);
-				foreach( Bullet bullet in All<Bullet>() )
+				foreach( Bullet bullet in Play.All<Bullet>() )
 				{
 					if( !list_before.Contains(bullet) )
 						return bullet;
@@ -51,13 +39,6 @@ namespace Game.Tests
 		static int Count(string sound)
 		{
 			return AudioSource.History.FindAll(s => s == sound).Count;
-		}
-
-		static void RunUntil(GameHost host, System.Func<bool> done, int max = 600)
-		{
-			for( int i = 0; i < max && !done(); i++ )
-				host.Frames(1);
-			Assert.True(done());
 		}
 
 		[Fact]
@@ -76,7 +57,7 @@ namespace Game.Tests
 			host.Frames(1);
 			Assert.Equal(180f, left.go_flipObj.transform.localRotation.eulerAngles.y, 1);
 			Assert.True(left.transform.position.x < 69f);
-			RunUntil(host, () => !left.col_hit.gameObject.activeSelf, 40);
+			Play.RunUntil(host, () => !left.col_hit.gameObject.activeSelf, 40);
 			Assert.Equal(2, player.GetLives());
 			Assert.True(left.particle_hit.isPlaying);
 			Assert.False(left.anim_animator.gameObject.activeSelf);
@@ -99,7 +80,7 @@ namespace Game.Tests
 			host.Run("click RestartLevel");
 			host.Frames(33);
 			Assert.True(live == null);
-			Assert.DoesNotContain(All<Bullet>(), b => b.gameObject.activeSelf);
+			Assert.DoesNotContain(Play.All<Bullet>(), b => b.gameObject.activeSelf);
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
@@ -145,7 +126,7 @@ namespace Game.Tests
 			GameHost host = Play.Level();
 			Player player = Play.Find<Player>();
 			GameController controller = Play.Find<GameController>();
-			List<Item> list_first = All<Item>().FindAll(i => i.transform.position.x < 13f);
+			List<Item> list_first = Play.All<Item>().FindAll(i => i.transform.position.x < 13f);
 			AudioSource.History.Clear();
 
 			host.Frames(140);
@@ -213,7 +194,7 @@ namespace Game.Tests
 				host = Play.Level("TUTORIAL_01", str_control);
 				hud = Play.Find<InGameHUD>();
 				player = Play.Find<Player>();
-				RunUntil(host, GameController.IsPaused, 100);
+				Play.RunUntil(host, GameController.IsPaused, 100);
 				TutorialContent tutorial = hud.tutorial_tutorialContent;
 				Assert.Contains("hud TUTORIAL", host.Run("status"));
 				Assert.True(tutorial.go_jump.activeSelf);
@@ -234,7 +215,7 @@ namespace Game.Tests
 		static string Win(GameHost host)
 		{
 			Play.Teleport(Play.Find<Player>(), 134.5f, 1f);
-			RunUntil(host, () => Play.Find<InGameHUD>().go_buttons.activeSelf);
+			Play.RunUntil(host, () => Play.Find<InGameHUD>().go_buttons.activeSelf);
 			return host.Run("status");
 		}
 
@@ -245,7 +226,7 @@ namespace Game.Tests
 			Player player = Play.Find<Player>();
 			InGameHUD hud = Play.Find<InGameHUD>();
 			Play.StandStill(player);
-			foreach( Item item in All<Item>() )
+			foreach( Item item in Play.All<Item>() )
 			{
 				Play.Teleport(player, item.transform.position.x, item.transform.position.y);
 				host.Frames(1);
@@ -271,7 +252,7 @@ namespace Game.Tests
 			Assert.Equal("24*4*1|25*0*1", PlayerPrefs.GetString("Levels"));
 
 			host.Run("click GoToNext");
-			RunUntil(host, () => SceneManager.ActiveSceneName == "Loading", 60);
+			Play.RunUntil(host, () => SceneManager.ActiveSceneName == "Loading", 60);
 			host.Frames(2);
 			Assert.Equal("LEVEL_22", SceneManager.ActiveSceneName);
 			Assert.Equal(Level.LEVEL_ID.LEVEL_22, Play.Find<GameController>().enum_levelId);
@@ -280,7 +261,7 @@ namespace Game.Tests
 			Win(host);
 			Assert.Equal("27*1*1", PlayerPrefs.GetString("Levels"));
 			host.Run("click GoToNext");
-			RunUntil(host, () => SceneManager.ActiveSceneName == "Ending", 60);
+			Play.RunUntil(host, () => SceneManager.ActiveSceneName == "Ending", 60);
 			Assert.NotNull(Play.Find<EndingController>());
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
@@ -297,10 +278,10 @@ namespace Game.Tests
 				Assert.Equal(pair.Value.x, pair.Key.position.x, 2);
 				Assert.Equal(pair.Value.y, pair.Key.position.y, 2);
 			}
-			Assert.All(All<Enemy>(), e => Assert.NotEqual(Enemy.ENEMY_STATE.DEATH, e.GetEnemyState()));
-			Assert.All(All<Item>(), i => Assert.Equal("spin", i.sprAnim_animator.CurrentClip.name));
+			Assert.All(Play.All<Enemy>(), e => Assert.NotEqual(Enemy.ENEMY_STATE.DEATH, e.GetEnemyState()));
+			Assert.All(Play.All<Item>(), i => Assert.Equal("spin", i.sprAnim_animator.CurrentClip.name));
 			Assert.False(player.GetInInvulnerabilityTime());
-			RunUntil(host, GameController.IsPaused, 150);
+			Play.RunUntil(host, GameController.IsPaused, 150);
 			Assert.True(Play.Find<InGameHUD>().tutorial_tutorialContent.go_jump.activeSelf);
 			host.Run("click CloseTutorial");
 		}
@@ -317,7 +298,7 @@ namespace Game.Tests
 					start[go.transform] = go.transform.position;
 			}
 
-			RunUntil(host, GameController.IsPaused, 150);
+			Play.RunUntil(host, GameController.IsPaused, 150);
 			host.Run("click CloseTutorial");
 			host.Frames(100);
 			host.Run("swipe 200 0");
@@ -325,14 +306,14 @@ namespace Game.Tests
 			Assert.Contains("enemies 6/7", host.Run("status"));
 			Player player = Play.Find<Player>();
 			Hold(host, player, 115f, 1f, 150);
-			RunUntil(host, () => player.GetLives() == 2, 200);
+			Play.RunUntil(host, () => player.GetLives() == 2, 200);
 			host.Run("click PauseGame");
 			host.Run("click RestartLevel");
 			AssertAtStart(host, start);
 
 			Play.Teleport(player, 41.25f, -2.5f);
-			RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH);
-			RunUntil(host, () => Play.Find<InGameHUD>().go_loseHud.activeSelf, 200);
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH);
+			Play.RunUntil(host, () => Play.Find<InGameHUD>().go_loseHud.activeSelf, 200);
 			host.Frames(40);
 			host.Run("click RestartLevelFromDeath");
 			AssertAtStart(host, start);
@@ -343,7 +324,7 @@ namespace Game.Tests
 
 			host.Run("click PauseGame");
 			host.Run("click LevelSelect");
-			RunUntil(host, () => SceneManager.ActiveSceneName == "LevelSelect", 60);
+			Play.RunUntil(host, () => SceneManager.ActiveSceneName == "LevelSelect", 60);
 			Assert.Null(Play.Find<GameController>());
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
@@ -365,7 +346,7 @@ namespace Game.Tests
 			Assert.Equal(1, Handheld.VibrateCount);
 			Assert.Contains("audioS_player:audioC_playerHit", host.Run("click TurnVibration"));
 			Assert.True(hud.go_vibrationOnOff.activeSelf);
-			RunUntil(host, () => player.GetLives() == 1, 200);
+			Play.RunUntil(host, () => player.GetLives() == 1, 200);
 			Assert.Equal(1, Handheld.VibrateCount);
 
 			host.Run("status");

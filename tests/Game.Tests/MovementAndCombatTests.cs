@@ -1,4 +1,3 @@
-using System;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -10,13 +9,6 @@ namespace Game.Tests
 		static Enemy Enemy(string name)
 		{
 			return Play.Named(name).GetComponent<Enemy>();
-		}
-
-		static bool Until(GameHost host, Func<bool> done, int maxFrames)
-		{
-			for( int i = 0; i < maxFrames && !done(); i++ )
-				host.Frames(1);
-			return done();
 		}
 
 		static void AssertOnlyHitBox(Player player, PlayerCollider active)
@@ -54,7 +46,7 @@ namespace Game.Tests
 			host.Frames(3);
 			Assert.True(player.transform.position.y < f_falling, "a third jump in the air");
 
-			Assert.True(Until(host, () => player.GetPlayerState() != Player.PLAYER_STATE.JUMP, 60));
+			Play.RunUntil(host, () => player.GetPlayerState() != Player.PLAYER_STATE.JUMP, 60);
 			Assert.Equal(Player.PLAYER_STATE.RUN, player.GetPlayerState());
 			Assert.Equal(1f, player.transform.position.y, 1);
 			Assert.Empty(UnityEngine.Debug.Errors);
@@ -84,11 +76,11 @@ namespace Game.Tests
 			host.Press("stomp");
 			Assert.Equal(Player.PLAYER_STATE.ATTACK_STOMP, player.GetPlayerState());
 
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100);
 			host.Press("dp");
 			Assert.Equal(Player.PLAYER_STATE.ATTACK_DP, player.GetPlayerState());
 
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100);
 			host.Press("dash");
 			Assert.Equal(Player.PLAYER_STATE.ATTACK_DASH, player.GetPlayerState());
 			Assert.Empty(UnityEngine.Debug.Errors);
@@ -108,7 +100,7 @@ namespace Game.Tests
 			host.Frames(1);
 			Assert.Contains(player.shadowTrail_myTrail.list_shadowns, shadow => shadow.spr_sprite.gameObject.activeSelf);
 
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 60));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 60);
 			host.Frames(1);
 			AssertOnlyHitBox(player, null);
 			host.Swipe(0f, 200f);
@@ -117,7 +109,7 @@ namespace Game.Tests
 			AssertOnlyHitBox(player, player.col_hitDP);
 			Assert.True(player.transform.position.y > 1.2f);
 
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100);
 			host.Swipe(0f, 0f);
 			host.Frames(8);
 			host.Swipe(0f, -200f);
@@ -126,7 +118,7 @@ namespace Game.Tests
 			AssertOnlyHitBox(player, player.col_hitStomp);
 
 			AudioSource.History.Clear();
-			Assert.True(Until(host, () => player.GetPlayerState() != Player.PLAYER_STATE.ATTACK_STOMP, 60));
+			Play.RunUntil(host, () => player.GetPlayerState() != Player.PLAYER_STATE.ATTACK_STOMP, 60);
 			host.Frames(1);
 			Assert.Contains("audioS_player:audioC_playerStomp", AudioSource.History);
 			Assert.Equal(Player.PLAYER_STATE.JUMP, player.GetPlayerState());
@@ -143,16 +135,16 @@ namespace Game.Tests
 			Play.Teleport(player, 58.6f, 1f);
 			host.Run("tap");
 
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.WALL_GRAB, 15));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.WALL_GRAB, 15);
 			Assert.Equal(59.6f, player.transform.position.x, 2);
 			float f_grabY = player.transform.position.y;
 			host.Frames(5);
 			Assert.Equal(Player.PLAYER_STATE.WALL_GRAB, player.GetPlayerState());
 			Assert.True(player.transform.position.y > f_grabY + 0.2f, "climbs while holding up");
 
-			Assert.True(Until(host, () => player.GetPlayerState() != Player.PLAYER_STATE.WALL_GRAB, 30));
+			Play.RunUntil(host, () => player.GetPlayerState() != Player.PLAYER_STATE.WALL_GRAB, 30);
 			Assert.Equal(Player.PLAYER_STATE.JUMP, player.GetPlayerState());
-			Assert.True(Until(host, () => player.transform.position.x > 61f, 40));
+			Play.RunUntil(host, () => player.transform.position.x > 61f, 40);
 			Assert.True(player.transform.position.y > 3.9f, "over the top " + player.transform.position.y);
 			Assert.Equal(3, player.GetLives());
 			Assert.Empty(UnityEngine.Debug.Errors);
@@ -170,7 +162,7 @@ namespace Game.Tests
 			AudioSource.History.Clear();
 			host.Swipe(200f, 0f);
 
-			Assert.True(Until(host, () => stay.GetEnemyState() == global::Enemy.ENEMY_STATE.DEATH, 10));
+			Play.RunUntil(host, () => stay.GetEnemyState() == global::Enemy.ENEMY_STATE.DEATH, 10);
 			host.Frames(1);
 			tk2dSpriteAnimator anim = stay.GetAnimatorController().anim_animator;
 			Assert.Equal("death", anim.CurrentClip.name);
@@ -207,7 +199,7 @@ namespace Game.Tests
 			for( int i_lives = 2; i_lives >= 1; i_lives-- )
 			{
 				Play.Teleport(player, 17.3f, 1f);
-				Assert.True(Until(host, () => player.GetLives() == i_lives, 30));
+				Play.RunUntil(host, () => player.GetLives() == i_lives, 30);
 				Assert.Equal(Player.PLAYER_STATE.HIT, player.GetPlayerState());
 				Assert.True(player.GetInInvulnerabilityTime());
 				float f_hitX = player.transform.position.x;
@@ -220,13 +212,13 @@ namespace Game.Tests
 				}
 				Assert.True(b_hidden && b_shown, "the sprite blinks");
 				Assert.True(player.transform.position.x < f_hitX - 1f, "knockback away from the enemy");
-				Assert.True(Until(host, () => !player.GetInInvulnerabilityTime(), 80));
+				Play.RunUntil(host, () => !player.GetInInvulnerabilityTime(), 80);
 				Assert.Equal(1f, spr_player.color.a);
 			}
 
 			AudioSource.History.Clear();
 			Play.Teleport(player, 17.3f, 1f);
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH, 30));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH, 30);
 			Assert.Equal(0, player.GetLives());
 			Assert.Contains("audioS_player:audioC_playerDeath", AudioSource.History);
 			host.Frames(45);
@@ -239,7 +231,7 @@ namespace Game.Tests
 			player = Play.Find<Player>();
 			Play.StandStill(player);
 			Play.Teleport(player, 41.25f, 1f);
-			Assert.True(Until(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH, 60));
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.DEATH, 60);
 			Assert.True(player.transform.position.y < -2f);
 			Assert.Equal(0, player.GetLives());
 			Assert.Empty(UnityEngine.Debug.Errors);
@@ -266,12 +258,12 @@ namespace Game.Tests
 			host.Frames(2);
 			Assert.True(stay.OrientationIsRight);
 
-			Assert.True(Until(host, () => search.GetEnemyState() == global::Enemy.ENEMY_STATE.ATTACK, 250));
+			Play.RunUntil(host, () => search.GetEnemyState() == global::Enemy.ENEMY_STATE.ATTACK, 250);
 			Assert.InRange(search.transform.position.x, 22f, 24f);
 
 			Play.Teleport(player, 38f, 1f);
 			Play.Teleport(search, 44f, 1f);
-			Assert.True(Until(host, () => search.GetEnemyState() == global::Enemy.ENEMY_STATE.JUMP, 60));
+			Play.RunUntil(host, () => search.GetEnemyState() == global::Enemy.ENEMY_STATE.JUMP, 60);
 			Assert.True(search.transform.position.x > 43f, "jumps at the gap");
 
 			Play.Teleport(player, 57.5f, 1f);
@@ -292,7 +284,7 @@ namespace Game.Tests
 			Assert.True(f_searchTop > 2f, "jumps at the wall");
 
 			Play.Teleport(player, 78f, 1f);
-			Assert.True(Until(host, () => !flip.OrientationIsRight, 200));
+			Play.RunUntil(host, () => !flip.OrientationIsRight, 200);
 			Assert.InRange(flip.transform.position.x, 84f, 85.1f);
 			host.Frames(20);
 			Assert.True(flip.transform.position.x < 84.5f);
@@ -300,8 +292,8 @@ namespace Game.Tests
 			Play.Teleport(player, 92f, 1f);
 			host.Frames(5);
 			Assert.False(runner.OrientationIsRight);
-			Assert.True(Until(host, () => runner.OrientationIsRight, 100));
-			Assert.True(Until(host, () => !runner.OrientationIsRight, 300));
+			Play.RunUntil(host, () => runner.OrientationIsRight, 100);
+			Play.RunUntil(host, () => !runner.OrientationIsRight, 300);
 			Assert.InRange(runner.transform.position.x, 103f, 104f);
 			Assert.Equal(7f, runner.transform.position.y, 1);
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -28,6 +30,31 @@ namespace Game.Tests
 		public static T Find<T>() where T : Component
 		{
 			return GameHost.Find<T>();
+		}
+
+		/// <summary>
+		/// Every component of that type in the scene, on an active object or not.
+		/// </summary>
+		public static List<T> All<T>() where T : Component
+		{
+			List<T> list = new List<T>();
+			foreach( GameObject go in EngineLoop.AllObjects() )
+			{
+				T component = go.GetComponent<T>();
+				if( component != null )
+					list.Add(component);
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Runs frames until done holds, and fails when it does not within max frames.
+		/// </summary>
+		public static void RunUntil(GameHost host, Func<bool> done, int max = 600)
+		{
+			for( int i = 0; i < max && !done(); i++ )
+				host.Frames(1);
+			Assert.True(done());
 		}
 
 		public static GameObject Named(string name)
