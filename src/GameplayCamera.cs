@@ -19,7 +19,6 @@ public class GameplayCamera : MonoBehaviour
 	private Vector3 v3_startPosition;
 	private float f_offsetX;
 	private float f_currentShakeTime;
-	private float f_followX;
 
 	void Awake()
 	{
@@ -29,7 +28,6 @@ public class GameplayCamera : MonoBehaviour
 			player_target = FindObjectOfType<Player>();
 
 		v3_startPosition = transform.position;
-		f_followX = v3_startPosition.x;
 
 		if( player_target != null )
 			f_offsetX = v3_startPosition.x - player_target.transform.position.x;
@@ -41,8 +39,7 @@ public class GameplayCamera : MonoBehaviour
 			return;
 
 		float f_newX = player_target.transform.position.x + f_offsetX;
-		float f_deltaX = f_newX - f_followX;
-		f_followX = f_newX;
+		float f_deltaX = f_newX - transform.position.x;
 
 		// The shake moves the view up and down around its height, halving each frame it lasts.
 		float f_shakeY = 0f;
@@ -52,7 +49,7 @@ public class GameplayCamera : MonoBehaviour
 			f_shakeY = (Time.frameCount % 2 == 0 ? 1f : -1f) * f_shakePower * Mathf.Clamp01(f_currentShakeTime / f_shakeTime);
 		}
 
-		transform.position = new Vector3(f_followX, v3_startPosition.y + f_shakeY, v3_startPosition.z);
+		transform.position = new Vector3(f_newX, v3_startPosition.y + f_shakeY, v3_startPosition.z);
 
 		if( f_deltaX == 0f )
 			return;
@@ -78,7 +75,6 @@ public class GameplayCamera : MonoBehaviour
 	public void ResetCamera()
 	{
 		f_currentShakeTime = 0f;
-		f_followX = v3_startPosition.x;
 		transform.position = v3_startPosition;
 
 		for( int i = 0; i < list_parallax.Count; i++ )
