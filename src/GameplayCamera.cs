@@ -41,7 +41,7 @@ public class GameplayCamera : MonoBehaviour
 		float f_newX = player_target.transform.position.x + f_offsetX;
 		float f_deltaX = f_newX - transform.position.x;
 
-		// The shake moves the view up and down around its height, halving each frame it lasts.
+		// The shake moves the view up and down around its height, dying away over f_shakeTime.
 		float f_shakeY = 0f;
 		if( f_currentShakeTime > 0f )
 		{
