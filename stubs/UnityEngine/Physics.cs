@@ -129,7 +129,8 @@ namespace UnityEngine
             return list;
         }
 
-        static float Min(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+        // One coordinate of v: x, y or z.
+        static float Along(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
 
         // Open intervals overlap when they share more than Epsilon; a flat interval (a 2D box
         // with no depth) overlaps what it lies within, edges included.
@@ -144,7 +145,7 @@ namespace UnityEngine
 
         static bool AxisOverlap(Bounds a, Bounds b, int axis)
         {
-            return AxisOverlap(Min(a.min, axis), Min(a.max, axis), Min(b.min, axis), Min(b.max, axis));
+            return AxisOverlap(Along(a.min, axis), Along(a.max, axis), Along(b.min, axis), Along(b.max, axis));
         }
 
         internal static bool Overlap(Bounds a, Bounds b)
@@ -175,13 +176,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (delta > 0f && Min(s.min, axis) >= Min(box.max, axis) - Epsilon)
+                if (delta > 0f && Along(s.min, axis) >= Along(box.max, axis) - Epsilon)
                 {
-                    delta = Mathf.Min(delta, Mathf.Max(0f, Min(s.min, axis) - Min(box.max, axis)));
+                    delta = Mathf.Min(delta, Mathf.Max(0f, Along(s.min, axis) - Along(box.max, axis)));
                 }
-                else if (delta < 0f && Min(s.max, axis) <= Min(box.min, axis) + Epsilon)
+                else if (delta < 0f && Along(s.max, axis) <= Along(box.min, axis) + Epsilon)
                 {
-                    delta = Mathf.Max(delta, Mathf.Min(0f, Min(s.max, axis) - Min(box.min, axis)));
+                    delta = Mathf.Max(delta, Mathf.Min(0f, Along(s.max, axis) - Along(box.min, axis)));
                 }
             }
             return delta;
