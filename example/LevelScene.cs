@@ -444,6 +444,7 @@ namespace Example
 			hud.spr_menuFade.color = Color.black;
 			hud.spr_menuFade.gameObject.SetActive(false);
 			hud.go_buttons.SetActive(false);
+			hud.cliped_bar1W.clipTopRight = hud.cliped_bar2W.clipTopRight = hud.cliped_bar3W.clipTopRight = new Vector2(0f, 1f);
 			return hud;
 		}
 	}

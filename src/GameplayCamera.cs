@@ -60,7 +60,13 @@ public class GameplayCamera : MonoBehaviour
 				continue;
 
 			list_parallax[i].UpdatePosition(new Vector3(f_deltaX, 0f, 0f));
-			list_parallax[i].CheckLimits();
+		}
+
+		// Every layer moves before any loops, so a looping layer joins its partner where it now stands.
+		for( int i = 0; i < list_parallax.Count; i++ )
+		{
+			if( list_parallax[i] != null )
+				list_parallax[i].CheckLimits();
 		}
 	}
 

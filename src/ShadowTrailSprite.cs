@@ -40,7 +40,7 @@ public class ShadowTrailSprite : MonoBehaviour {
 		
 		spr_sprite.SetSprite(sprBase.Collection,sprBase.spriteId);
 
-		float fadeFactor = 1f/time;
+		float fadeFactor = startAlpha/time;
 		float alpha = startAlpha;
 		while( alpha > 0f )
 		{
