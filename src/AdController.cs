@@ -27,6 +27,9 @@ public class AdController : MonoBehaviour
 	public void Start ()
     {
         // Instance is assigned in Start, not Awake, so other scripts' Awake cannot rely on it yet.
+        // A copy left from an earlier scene is destroyed, so only one stays.
+        if (Instance != null && Instance != this)
+            Destroy(Instance.gameObject);
         Instance = this;
         DontDestroyOnLoad(this);
     }

@@ -103,6 +103,7 @@ public class EndingController : MonoBehaviour {
 			yield return new WaitForSeconds(f_textSpeed);
 		}
 
+		b_authorizeCompletText = false;
 		go_rating.SetActive(true);
 		go_goToMain.SetActive(true);
 	}

@@ -197,8 +197,8 @@ public class Enemy : DynamicObject
 
         
         // Enemies more than the 5-unit margin outside the camera are frozen, including their
-        // animation. This line reads gameCont_controller with no null check.
-        if(gameCont_controller.GetCamera() != null && !gameCont_controller.GetCamera().CheckObjecInside(transform.position, -5f, 5f))
+        // animation.
+        if(gameCont_controller != null && gameCont_controller.GetCamera() != null && !gameCont_controller.GetCamera().CheckObjecInside(transform.position, -5f, 5f))
         {
             return;
         }
@@ -661,7 +661,7 @@ public class Enemy : DynamicObject
         tk2dSpriteAnimationFrame currentFrame = clip.GetFrame(frameid);
 
         // A shot is only fired when the enemy is fully on screen and the game is running.
-        if (gameCont_controller.GetCamera() != null && !gameCont_controller.GetCamera().CheckObjecInside(transform.position, 0, 0))
+        if (gameCont_controller != null && gameCont_controller.GetCamera() != null && !gameCont_controller.GetCamera().CheckObjecInside(transform.position, 0, 0))
         {
             return;
         }

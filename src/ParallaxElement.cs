@@ -12,17 +12,17 @@ public class ParallaxElement : MonoBehaviour
 	public ParallaxElement pe_follow;
 	public GameObject go_followRef;
 
-	private Vector2 v2_startPosition;
+	private Vector3 v3_startPosition;
 
 	// Use this for initialization
 	void Start ()
 	{
-		v2_startPosition = transform.position;
+		v3_startPosition = transform.position;
 	}
 	
 	public void Restart()
 	{
-		transform.position = v2_startPosition;
+		transform.position = v3_startPosition;
 	}
 
 	/// <summary>

@@ -400,7 +400,9 @@ public class Player : DynamicObject {
 			//se estiver fazendo pulo seguidor de ataque no ar
 			} else if(this.GetPlayerState() == PLAYER_STATE.ATTACK_STOMP) {
 
-				this.gameCont_controller.ShakeCam();
+				if(this.gameCont_controller != null) {
+					this.gameCont_controller.ShakeCam();
+				}
 				this.ForceJump(0, this.f_stompJumpPowerOnGround, this.f_stompJumpTimeOnHit, 0, false);
 
 				this.PlaySound(SoundController.SFX.PLAYER_STOMP);
@@ -1157,7 +1159,9 @@ public class Player : DynamicObject {
 				this.b_authorizeDP = true;
 				this.b_authorizeDash = true;
 				
-				this.gameCont_controller.ShakeCam();
+				if(this.gameCont_controller != null) {
+					this.gameCont_controller.ShakeCam();
+				}
 				this.i_currentJumpCount = 0;
 				this.ForceJump(0, this.f_stompJumpPowerOnHit, this.f_stompJumpTimeOnHit, 0, false);
 
@@ -1275,7 +1279,7 @@ public class Player : DynamicObject {
 		PlaySound(SoundController.SFX.PLAYER_DEATH);
 		SetPlayerState(PLAYER_STATE.DEATH);
 		GetAnimatorController().PlayDeathParticles();
-		GetCharacterController().detectCollisions = true;
+		GetCharacterController().detectCollisions = false;
 		GetAnimatorController().UpdateAnimations();
 
 		if(this.gameCont_controller != null) {

@@ -92,10 +92,12 @@ public class SoundController : MonoBehaviour
 
     /// <summary>
     /// Instance is overwritten by each new Awake, so a second copy in a later scene takes over the
-    /// static reference.
+    /// static reference and the old copy is destroyed.
     /// </summary>
     private void Awake()
     {
+        if (Instance != null && Instance != this)
+            Destroy(Instance.gameObject);
         Instance = this;
 
         // Only the music source loops; SFX sources use PlayOneShot, so overlapping effects on one

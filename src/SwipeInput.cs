@@ -133,7 +133,7 @@ public class SwipeInput : BaseInput {
 			v2_originTouchPosition = touch_currentTouch.position;
 			b_touchStart = true;
 		}
-		else if(touch_currentTouch.phase == TouchPhase.Moved){
+		else if(touch_currentTouch.phase == TouchPhase.Stationary){
 			v2_originTouchPosition = touch_currentTouch.position;
 		}
 		else if(touch_currentTouch.phase == TouchPhase.Ended) {

@@ -100,7 +100,7 @@ public class TutorialContent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every hint object; the shake-kill object is not in any of the hide lists.
+	/// Hides every hint object.
 	/// </summary>
 	public void CloseTutorial()
 	{
@@ -130,7 +130,7 @@ public class TutorialContent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides the main pose objects except go_shakeKill, which stays in whatever state it was left.
+	/// Hides the main pose objects.
 	/// </summary>
 	public void HideAllNinja()
 	{
@@ -140,5 +140,6 @@ public class TutorialContent : MonoBehaviour
 		go_stomp.SetActive(false);
 		go_upper.SetActive(false);
 		go_shake.SetActive(false);
+		go_shakeKill.SetActive(false);
 	}
 }

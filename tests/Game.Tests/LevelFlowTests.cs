@@ -81,6 +81,22 @@ namespace Game.Tests
 			host.Frames(33);
 			Assert.True(live == null);
 			Assert.DoesNotContain(Play.All<Bullet>(), b => b.gameObject.activeSelf);
+
+			// A scene with no game controller still runs: the stomp bounces and the shooter fires.
+			host = new GameHost();
+			host.Run("scene LEVEL_01");
+			Play.Find<GameController>().gameObject.SetActive(false);
+			host.Frames(56);
+			player = Play.Find<Player>();
+			host.Swipe(0f, 0f);
+			host.Frames(8);
+			host.Swipe(0f, -200f);
+			host.Frames(2);
+			Play.RunUntil(host, () => player.GetPlayerState() != Player.PLAYER_STATE.ATTACK_STOMP, 60);
+			host.Frames(1);
+			Assert.Equal(Player.PLAYER_STATE.JUMP, player.GetPlayerState());
+			Play.StandStill(player);
+			Assert.NotNull(Shot(host, player, 66f, 1f));
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
@@ -209,6 +225,10 @@ namespace Game.Tests
 				Assert.False(GameController.IsPaused());
 				Assert.True(player.transform.position.x > f_x);
 			}
+			hud.ShowTutorial(TutorialContent.TUTORIAL_STEP.SHAKE_KILL);
+			Assert.True(hud.tutorial_tutorialContent.go_shakeKill.activeSelf);
+			host.Run("click CloseTutorial");
+			Assert.False(hud.tutorial_tutorialContent.go_shakeKill.activeSelf);
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
@@ -277,6 +297,7 @@ namespace Game.Tests
 			{
 				Assert.Equal(pair.Value.x, pair.Key.position.x, 2);
 				Assert.Equal(pair.Value.y, pair.Key.position.y, 2);
+				Assert.Equal(pair.Value.z, pair.Key.position.z, 2);
 			}
 			Assert.All(Play.All<Enemy>(), e => Assert.NotEqual(Enemy.ENEMY_STATE.DEATH, e.GetEnemyState()));
 			Assert.All(Play.All<Item>(), i => Assert.Equal("spin", i.sprAnim_animator.CurrentClip.name));

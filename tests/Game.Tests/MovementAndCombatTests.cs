@@ -124,6 +124,18 @@ namespace Game.Tests
 			Assert.Equal(Player.PLAYER_STATE.JUMP, player.GetPlayerState());
 			Assert.True(player.transform.position.y > 1.05f, "the stomp bounces");
 			Assert.True(Mathf.Abs(cam.position.y - 3f) > 0.05f, "camera shake " + cam.position.y);
+
+			// A swipe drawn over several frames counts from where the finger went down.
+			Play.RunUntil(host, () => player.GetPlayerState() == Player.PLAYER_STATE.RUN, 100);
+			TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Moved, TouchPhase.Ended };
+			for( int i = 0; i < phases.Length; i++ )
+			{
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(100f + Mathf.Min(i, 2) * 100f, 100f), phase = phases[i] });
+				host.Frames(1);
+			}
+			Input.SetTouches();
+			host.Frames(1);
+			Assert.Equal(Player.PLAYER_STATE.ATTACK_DASH, player.GetPlayerState());
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 

@@ -104,6 +104,13 @@ namespace Game.Tests
 			Assert.Equal(fadeOut.OrderByDescending(v => v), fadeOut);
 			Assert.True(fadeOut[25] < 0.8f && fadeOut[25] > 0f);
 			Assert.Equal(0f, fadeOut[59]);
+
+			// A later scene's own sound player takes over, and the old one goes.
+			GameObject go_sound = Scenes.New("SoundController", null, 0f, 0f);
+			SoundController later = Scenes.Fill(go_sound.AddComponent<SoundController>(), go_sound.transform);
+			host.Frames(1);
+			Assert.Equal(new[] { later }, Play.All<SoundController>());
+			Assert.Same(later, SoundController.Instance);
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
@@ -141,6 +148,12 @@ namespace Game.Tests
 			Restart(host, "RestartLevelFromWin");
 			Die(host, player);
 			Assert.Equal(3, InterstitialAd.ShowCount);
+
+			// A later scene's own ad controller takes over, and the old one goes.
+			GameObject go_ads = Scenes.New("AdController", null, 0f, 0f);
+			AdController later = Scenes.Fill(go_ads.AddComponent<AdController>(), go_ads.transform);
+			host.Frames(1);
+			Assert.Equal(new[] { later }, Play.All<AdController>());
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
