@@ -36,9 +36,7 @@ public class AdController : MonoBehaviour
 
     public void RequestInterstitialAd()
     {
-        string s = "YOUR_AD_UNIT_ID";
-
-        this.ad_interstitial = new InterstitialAd(s);
+        this.ad_interstitial = new InterstitialAd("YOUR_AD_UNIT_ID");
         this.ad_interstitial.OnAdLoaded += this.OnAdLoaded;
         this.ad_interstitial.OnAdClosed += this.OnAdClosed;
         this.ad_interstitial.OnAdFailedToLoad += this.OnAdFailedToLoad;

@@ -513,7 +513,6 @@ public class Enemy : DynamicObject
         FrontHit = tCol_frontHit.GetValidContact();
         if (FrontHit)
         {
-            Vector2 origin = GetPosition();
             Bounds bounds = tCol_frontHit.GetLastCollider().bounds;            
             FrontHitContactPoint = GetContactPoint(GetPosition(), bounds);
         }

@@ -550,7 +550,6 @@ public class Player : DynamicObject {
 			//condicao quando no chao
 		} else if(this.IsGrounded) {
 
-			PLAYER_STATE lastState = GetPlayerState();
 			x_force = this.f_runXSpeed * i_inputDirection;
 			//seta estados IDLE/RUN
 			if(!input.LeftHolding && !input.RightHolding) {
@@ -1011,7 +1010,6 @@ public class Player : DynamicObject {
 
 		this.WallGrabHit = this.tCol_wallGrab.GetValidContact();
 		if(WallGrabHit) {
-			Vector2 pos = this.GetPosition();
 			Bounds hitBound = this.tCol_wallGrab.GetLastCollider().bounds;
 
 			this.WallGrabHitContactPoint = this.GetContactPoint(this.GetPosition(), hitBound);
@@ -1032,7 +1030,6 @@ public class Player : DynamicObject {
 
 		this.FrontHit = this.tCol_frontHit.GetValidContact();
 		if(FrontHit) {
-			Vector2 pos = this.GetPosition();
 			Bounds hitBound = this.tCol_frontHit.GetLastCollider().bounds;
 
 			this.FrontHitContactPoint = this.GetContactPoint(this.GetPosition(), hitBound);
@@ -1332,7 +1329,6 @@ public class Player : DynamicObject {
 	/// <param name="clip"></param>
 	/// <param name="frameid"></param>
 	private void AnimationEventTrigger(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip, int frameid) {
-		tk2dSpriteAnimationFrame frame = clip.GetFrame(frameid);
 	}
 
 	/// <summary>
