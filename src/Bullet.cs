@@ -92,7 +92,7 @@ public class Bullet : DynamicObject
 
             // Example: f_xSpeed 0.4 at 0.02 s frame time moves 0.4 * 0.02 * 25 = 0.2 units per
             // frame.
-            transform.Translate(GetCurrentVelocity() * GetFrameTime() * 25f);
+            transform.Translate(GetCurrentVelocity() * GetFrameTime() * GlobalInfo.C_f_worldScale);
             ChangeOrientation();
 
             f_currentLifeTime -= GetFrameTime();

@@ -238,9 +238,9 @@ public class Enemy : DynamicObject
         CalcX();
         CalcY();
        
-        // Velocity is scaled by frame time and a fixed factor of 25, so velocities are per-frame
-        // units at 25 fps.
-        GetCharacterController().Move(GetCurrentVelocity() * GetFrameTime() * 25f); 
+        // Velocity is scaled by frame time and GlobalInfo.C_f_worldScale (25), so velocities are
+        // per-frame units at 25 fps.
+        GetCharacterController().Move(GetCurrentVelocity() * GetFrameTime() * GlobalInfo.C_f_worldScale); 
         
         // Facing stays fixed while hit, dead or attacking, so an attack does not turn around
         // mid-swing.
@@ -364,7 +364,7 @@ public class Enemy : DynamicObject
         {
             // A small downward push keeps the CharacterController pressed to the ground so
             // isGrounded stays true.
-            newValue = -10f * f_weight * GetFrameTime();
+            newValue = -GlobalInfo.C_f_gravity * f_weight * GetFrameTime();
             SetJumpPower(0, 0);
         }
         // IN AIR
@@ -386,7 +386,7 @@ public class Enemy : DynamicObject
                 if(GetJumpPower() < 0)
                 {
                     SetJumpPower(0, 0);
-                    float value = GetCurrentVelocity().y - Mathf.Abs(10f * f_weight) * GetFrameTime();
+                    float value = GetCurrentVelocity().y - Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
                     // The downward speed is capped at f_fallenVelocityLimit, which is expected to
                     // be negative.
                     value = Mathf.Clamp(value, f_fallenVelocityLimit, float.PositiveInfinity);
@@ -396,7 +396,7 @@ public class Enemy : DynamicObject
             // JUMP FINISHED
             else
             {
-                float value = GetCurrentVelocity().y - Mathf.Abs(10f * f_weight) * GetFrameTime();
+                float value = GetCurrentVelocity().y - Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
                 value = Mathf.Clamp(value, f_fallenVelocityLimit, float.PositiveInfinity);
                 newValue = value;
             }

@@ -9,7 +9,8 @@ public class GlobalInfo
 
 	public const float C_f_gravity = 10f;
 	/// <summary>
-	/// Speeds in MoveObjectWithLerp are multiplied by this value to get world units per second.
+	/// Speeds in MoveObjectWithLerp, and the velocities of the player, enemies and bullets, are
+	/// multiplied by this value to get world units per second.
 	/// </summary>
 	public const float C_f_worldScale = 25f;
 }

@@ -428,7 +428,7 @@ public class Player : DynamicObject {
 		this.CalcY();
 
 		//efetua a movimentacao
-		this.GetCharacterController().Move(this.GetCurrentVelocity() * this.GetFrameTime() * 25);
+		this.GetCharacterController().Move(this.GetCurrentVelocity() * this.GetFrameTime() * GlobalInfo.C_f_worldScale);
 
 		//coloca o personagem no plano do jogo
 		this.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, 0);
@@ -620,10 +620,10 @@ public class Player : DynamicObject {
 		} else if(GetPlayerState() == PLAYER_STATE.ATTACK_STOMP) {
 
 			float sVel = this.GetCurrentVelocity().y;
-			// Gravity takes 10 * |weight| per second off the y velocity: a weight of 2 on a 0.02 s
-			// frame removes 0.4. The fall is clamped below by f_stompMaxFallingVelocity and has no
-			// upper bound.
-			sVel -= Mathf.Abs(10 * f_weight) * GetFrameTime();
+			// Gravity takes C_f_gravity (10) * |weight| per second off the y velocity: a weight of 2
+			// on a 0.02 s frame removes 0.4. The fall is clamped below by f_stompMaxFallingVelocity
+			// and has no upper bound.
+			sVel -= Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
 			f_yVel = Mathf.Clamp(sVel, f_stompMaxFallingVelocity, Mathf.Infinity);
 			//dp
 		} else if(GetPlayerState() == PLAYER_STATE.ATTACK_DP) {
@@ -644,7 +644,7 @@ public class Player : DynamicObject {
 
 		} else if(this.IsGrounded) {
 			//movimentacao no chao
-			f_yVel = -10 * f_weight * this.GetFrameTime();
+			f_yVel = -GlobalInfo.C_f_gravity * f_weight * this.GetFrameTime();
 			this.SetJumpPower(0,0);
 		} else {
 			this.InAir = true;
@@ -671,14 +671,14 @@ public class Player : DynamicObject {
 					}
 
 					float sVel = this.GetCurrentVelocity().y;
-					sVel -= Mathf.Abs(10 * f_weight) * GetFrameTime();
+					sVel -= Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
 					sVel = Mathf.Clamp(sVel, this.f_fallenSpeedLimit, Mathf.Infinity);
 					f_yVel = sVel;
 				}
 			} else {
 				// This is free fall, clamped below by f_fallenSpeedLimit.
 				float sVel = this.GetCurrentVelocity().y;
-				sVel -= Mathf.Abs(10 * f_weight) * GetFrameTime();
+				sVel -= Mathf.Abs(GlobalInfo.C_f_gravity * f_weight) * GetFrameTime();
 				sVel = Mathf.Clamp(sVel, this.f_fallenSpeedLimit, Mathf.Infinity);
 				f_yVel = sVel;
 			}
