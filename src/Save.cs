@@ -100,9 +100,9 @@ public class Save : MonoBehaviour
 		string str_levels = PlayerPrefs.GetString("Levels","NoLevel");
 		string str_id = ((int)level.enum_id).ToString();
 		string str_rating = ((int)level.enum_rating).ToString();
-		string str_blocked = level.b_unlocked?"1":"0";
+		string str_unlocked = level.b_unlocked?"1":"0";
 
-		string str_final = str_id + "*" + str_rating + "*" + str_blocked;
+		string str_final = str_id + "*" + str_rating + "*" + str_unlocked;
 
 		if( str_levels == "NoLevel" )
 		{
