@@ -465,7 +465,7 @@ public class Player : DynamicObject {
 	/// </summary>
 	public void CalcX() {
 		float x_force = 0;
-		float i_inputDirection = 1;
+		float f_inputDirection = 1;
 
 		GamePlayInputs input = this.GetInput().GenericInput;
 
@@ -473,28 +473,28 @@ public class Player : DynamicObject {
 		if(this.OrientationIsRight) {
 			if(input.RightHolding) {
 
-				i_inputDirection = 1;
+				f_inputDirection = 1;
 
 			} else if(input.LeftHolding) {
 
-				i_inputDirection = -1;
+				f_inputDirection = -1;
 
 			} else {
 
-				i_inputDirection = (this.OrientationIsRight) ? 1 : -1;
+				f_inputDirection = (this.OrientationIsRight) ? 1 : -1;
 			}
 		} else {
 			if(input.LeftHolding) {
 
-				i_inputDirection = -1;
+				f_inputDirection = -1;
 
 			} else if(input.RightHolding) {
 
-				i_inputDirection = 1;
+				f_inputDirection = 1;
 
 			} else {
 
-				i_inputDirection = (this.OrientationIsRight) ? 1 : -1;
+				f_inputDirection = (this.OrientationIsRight) ? 1 : -1;
 			}
 		}
 
@@ -522,7 +522,7 @@ public class Player : DynamicObject {
 
 		} else if(GetPlayerState() == PLAYER_STATE.ATTACK_AIR_SLASH) {
 
-			x_force = this.f_airSlashXSpeed * i_inputDirection;
+			x_force = this.f_airSlashXSpeed * f_inputDirection;
 			//se nao correr, velocidade 0
 			if(!input.LeftHolding && !input.RightHolding) {
 				x_force = 0;
@@ -537,7 +537,7 @@ public class Player : DynamicObject {
 
 		} else if(GetPlayerState() == PLAYER_STATE.ATTACK_STOMP) {
 
-			x_force = this.f_stompXSpeed * i_inputDirection;
+			x_force = this.f_stompXSpeed * f_inputDirection;
 
 			//se nao correr, velocidade 0
 			if(!input.LeftHolding && !input.RightHolding) {
@@ -550,7 +550,7 @@ public class Player : DynamicObject {
 			//condicao quando no chao
 		} else if(this.IsGrounded) {
 
-			x_force = this.f_runXSpeed * i_inputDirection;
+			x_force = this.f_runXSpeed * f_inputDirection;
 			//seta estados IDLE/RUN
 			if(!input.LeftHolding && !input.RightHolding) {
 
@@ -567,7 +567,7 @@ public class Player : DynamicObject {
 
 			//condicao quando esta no ar
 		} else {
-			x_force = this.f_jumpXSpeed * i_inputDirection;
+			x_force = this.f_jumpXSpeed * f_inputDirection;
 
 			//se nao correr, velocidade 0
 			if(!input.LeftHolding && !input.RightHolding) {
