@@ -452,7 +452,7 @@ public class InGameHUD : MonoBehaviour {
 	}
 
 	/* ROUTINE ===============================*/
-	private IEnumerator GoToMainCoroutine(){
+	private IEnumerator GoToLevelSelectCoroutine(){
 		// The music is faded only while b_playBgm is false. LevelSelectFromWin sets it true first
 		// because the win already faded the music.
 		if(SoundController.Instance != null && !b_playBgm){
@@ -522,7 +522,7 @@ public class InGameHUD : MonoBehaviour {
 			SoundController.Instance.PlayBtn();
 		}
 		
-		StartCoroutine(GoToMainCoroutine());
+		StartCoroutine(GoToLevelSelectCoroutine());
 	}
 
 	/* CALL ==================================*/
@@ -537,7 +537,7 @@ public class InGameHUD : MonoBehaviour {
 			SoundController.Instance.PlayBtn();
 		}
 
-		StartCoroutine(GoToMainCoroutine());
+		StartCoroutine(GoToLevelSelectCoroutine());
 	}
 
 	/* CALL ==================================*/
