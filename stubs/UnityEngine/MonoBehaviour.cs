@@ -26,7 +26,7 @@ namespace UnityEngine
             {
                 throw new ArgumentNullException("routine");
             }
-            if (!IsAlive(this) || !gameObject.activeInHierarchy)
+            if (!EngineLoop.Runnable(this))
             {
                 Debug.LogWarning("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
@@ -70,7 +70,7 @@ namespace UnityEngine
 
         internal bool Done => m_finished || m_stopped;
 
-        internal bool OwnerRunnable => Object.IsAlive(m_owner) && m_owner.gameObject.activeInHierarchy;
+        internal bool OwnerRunnable => EngineLoop.Runnable(m_owner);
 
         internal void Stop()
         {

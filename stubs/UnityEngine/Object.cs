@@ -99,7 +99,7 @@ namespace UnityEngine
             }
             foreach (Component c in EngineLoop.s_components)
             {
-                if (c is T found && IsAlive(c) && IsAlive(c.gameObject) && c.gameObject.activeInHierarchy)
+                if (c is T found && EngineLoop.Runnable(c))
                 {
                     return found;
                 }

@@ -120,8 +120,7 @@ namespace UnityEngine
             List<BoxCollider> list = new List<BoxCollider>();
             foreach (Component c in EngineLoop.s_components)
             {
-                if (c is BoxCollider box && !box.isTrigger && box.enabled && EngineLoop.Runnable(box)
-                    && !Ignored(controller, box))
+                if (c is BoxCollider box && !box.isTrigger && Active(box) && !Ignored(controller, box))
                 {
                     list.Add(box);
                 }
