@@ -23,7 +23,6 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             Time.frameCount++;
 
             MonoBehaviour[] pending = Behaviours();
@@ -92,7 +91,6 @@ namespace UnityEngine
             s_destroyQueue.Clear();
             SceneManager.ResetState();
             Time.deltaTime = 0f;
-            Time.time = 0f;
             Time.frameCount = 0;
             Input.ResetState();
             PlayerPrefs.ResetState();

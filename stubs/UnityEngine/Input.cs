@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Input, Touch, Time and Screen (UnityEngine). There is no device
-// here: the host sets the touches, the accelerometer and the mouse, and the frame loop sets Time.
+// here: the host sets the touches and the accelerometer, and the frame loop sets Time.
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -24,10 +24,6 @@ namespace UnityEngine
     {
         static Touch[] s_touches = new Touch[0];
         static Vector3 s_acceleration;
-        static Vector3 s_mousePosition;
-        static bool s_mouseDown;
-        static int s_downFrame = -1;
-        static int s_upFrame = -1;
 
         public static Touch[] touches => (Touch[])s_touches.Clone();
 
@@ -35,14 +31,14 @@ namespace UnityEngine
 
         public static Vector3 acceleration => s_acceleration;
 
-        public static Vector3 mousePosition => s_mousePosition;
+        // There is no mouse here: the pointer stays at the origin and no button goes down.
+        public static Vector3 mousePosition => Vector3.zero;
 
-        // Only the left button (0) exists here.
-        public static bool GetMouseButton(int button) => button == 0 && s_mouseDown;
+        public static bool GetMouseButton(int button) => false;
 
-        public static bool GetMouseButtonDown(int button) => button == 0 && s_downFrame == Time.frameCount;
+        public static bool GetMouseButtonDown(int button) => false;
 
-        public static bool GetMouseButtonUp(int button) => button == 0 && s_upFrame == Time.frameCount;
+        public static bool GetMouseButtonUp(int button) => false;
 
         // Host: the touches seen from the next frame on, until set again.
         public static void SetTouches(params Touch[] touches)
@@ -52,37 +48,16 @@ namespace UnityEngine
 
         public static void SetAcceleration(Vector3 acceleration) => s_acceleration = acceleration;
 
-        // Host: a press or release is reported by GetMouseButtonDown/Up during the next frame only.
-        public static void SetMouse(Vector3 position, bool down)
-        {
-            s_mousePosition = position;
-            if (down && !s_mouseDown)
-            {
-                s_downFrame = Time.frameCount + 1;
-            }
-            else if (!down && s_mouseDown)
-            {
-                s_upFrame = Time.frameCount + 1;
-            }
-            s_mouseDown = down;
-        }
-
         internal static void ResetState()
         {
             s_touches = new Touch[0];
             s_acceleration = Vector3.zero;
-            s_mousePosition = Vector3.zero;
-            s_mouseDown = false;
-            s_downFrame = -1;
-            s_upFrame = -1;
         }
     }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-
-        public static float time { get; internal set; }
 
         public static int frameCount { get; internal set; }
     }

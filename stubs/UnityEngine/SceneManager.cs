@@ -50,7 +50,6 @@ namespace UnityEngine.SceneManagement
             {
                 build();
             }
-            operation.progress = 1f;
             operation.isDone = true;
         }
 

@@ -164,8 +164,6 @@ namespace UnityEngine
             History.Add(gameObject.name + ":" + clip.name);
         }
 
-        public void Stop() => isPlaying = false;
-
         public void PlayOneShot(AudioClip oneShot)
         {
             if (oneShot != null)

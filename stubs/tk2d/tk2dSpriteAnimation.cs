@@ -28,8 +28,6 @@ public class tk2dSpriteAnimationClip
 /// <summary>One frame: the sprite it shows, and the event it fires when triggerEvent is set.</summary>
 public class tk2dSpriteAnimationFrame
 {
-    /// <summary>The collection of the sprite; null: the animated sprite's own collection.</summary>
-    public tk2dSpriteCollectionData spriteCollection;
     public int spriteId;
     public bool triggerEvent;
     public string eventInfo = "";

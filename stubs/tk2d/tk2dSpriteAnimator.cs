@@ -97,12 +97,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
             ShowFrame(clip, currentFrame);
     }
 
-    public void Stop()
-    {
-        playing = false;
-        playCount++;
-    }
-
     void Update()
     {
         if (!playing || paused || currentClip == null || currentClip.frames == null || currentClip.frames.Length == 0)
@@ -149,7 +143,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
             return;
         tk2dBaseSprite sprite = Sprite;
         if (sprite != null)
-            sprite.SetSprite(frame.spriteCollection != null ? frame.spriteCollection : sprite.Collection, frame.spriteId);
+            sprite.SetSprite(sprite.Collection, frame.spriteId);
         if (frame.triggerEvent && AnimationEventTriggered != null)
             AnimationEventTriggered(this, clip, index);
     }
