@@ -232,13 +232,6 @@ namespace Game.Tests
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
-		static string Win(GameHost host)
-		{
-			Play.Teleport(Play.Find<Player>(), 134.5f, 1f);
-			Play.RunUntil(host, () => Play.Find<InGameHUD>().go_buttons.activeSelf);
-			return host.Run("status");
-		}
-
 		[Fact]
 		public void Job12_Win()
 		{
@@ -252,7 +245,7 @@ namespace Game.Tests
 				host.Frames(1);
 			}
 			host.Run("status");
-			string str_status = Win(host);
+			string str_status = Play.Win(host);
 			Assert.Contains("WIN (buttons)", str_status);
 			Assert.Contains("rating S", str_status);
 			Assert.Contains("audioS_other:audioC_bNote, audioS_other:audioC_aNote, audioS_other:audioC_sNote", str_status);
@@ -265,7 +258,7 @@ namespace Game.Tests
 
 			host.Run("click RestartLevelFromWin");
 			host.Frames(90);
-			str_status = Win(host);
+			str_status = Play.Win(host);
 			Assert.Contains("rating C", str_status);
 			Assert.DoesNotContain("Note", str_status);
 			Assert.True(hud.go_c.activeSelf);
@@ -278,7 +271,7 @@ namespace Game.Tests
 			Assert.Equal(Level.LEVEL_ID.LEVEL_22, Play.Find<GameController>().enum_levelId);
 
 			host = Play.Level("LEVEL_24");
-			Win(host);
+			Play.Win(host);
 			Assert.Equal("27*1*1", PlayerPrefs.GetString("Levels"));
 			host.Run("click GoToNext");
 			Play.RunUntil(host, () => SceneManager.ActiveSceneName == "Ending", 60);
@@ -339,7 +332,7 @@ namespace Game.Tests
 			host.Run("click RestartLevelFromDeath");
 			AssertAtStart(host, start);
 
-			Win(host);
+			Play.Win(host);
 			host.Run("click RestartLevelFromWin");
 			AssertAtStart(host, start);
 

@@ -57,6 +57,18 @@ namespace Game.Tests
 			Assert.True(done());
 		}
 
+		/// <summary>
+		/// Puts the player at the goal and runs until the win panel's buttons show, then one frame
+		/// more for the ad that follows them; returns the status.
+		/// </summary>
+		public static string Win(GameHost host)
+		{
+			Teleport(Find<Player>(), 134.5f, 1f);
+			RunUntil(host, () => Find<InGameHUD>().go_buttons.activeSelf);
+			host.Frames(1);
+			return host.Run("status");
+		}
+
 		public static GameObject Named(string name)
 		{
 			foreach( GameObject go in EngineLoop.AllObjects() )

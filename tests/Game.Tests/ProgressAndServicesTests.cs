@@ -12,11 +12,9 @@ namespace Game.Tests
 {
 	public class ProgressAndServicesTests
 	{
-		static void Win(GameHost host, Player player)
+		static void Win(GameHost host)
 		{
-			Play.Teleport(player, 132f, 1f);
-			host.Frames(150);
-			Assert.Contains("hud WIN (buttons)", host.Status());
+			Assert.Contains("hud WIN (buttons)", Play.Win(host));
 		}
 
 		static void Restart(GameHost host, string method)
@@ -38,7 +36,7 @@ namespace Game.Tests
 		{
 			GameHost host = Play.Level("LEVEL_21");
 			Player player = Play.Find<Player>();
-			Win(host, player);
+			Win(host);
 			Assert.Equal(Level.RATING.C, Save.GetSavedLevel(Level.LEVEL_ID.LEVEL_21).enum_rating);
 
 			Restart(host, "RestartLevelFromWin");
@@ -47,9 +45,9 @@ namespace Game.Tests
 			Play.Teleport(player, 45.5f, 1f);
 			host.Frames(40);
 			Assert.Equal(9f / 25f, Play.Find<GameController>().GetCurrentBarValue(), 3);
-			Win(host, player);
+			Win(host);
 			Restart(host, "RestartLevelFromWin");
-			Win(host, player);
+			Win(host);
 
 			List<Level> list = Save.GetSavedLevels();
 			Assert.Equal(new[] { "LEVEL_21 B True", "LEVEL_22 NONE True" }, list.Select(l => l.enum_id + " " + l.enum_rating + " " + l.b_unlocked));
@@ -125,7 +123,7 @@ namespace Game.Tests
 			Assert.True(AdController.Instance.ValidAd());
 
 			Player player = Play.Find<Player>();
-			Win(host, player);
+			Win(host);
 			Assert.Equal(1, InterstitialAd.ShowCount);
 			InterstitialAd shown = (InterstitialAd)typeof(AdController).GetField("ad_interstitial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdController.Instance);
 			shown.LoadAd(new AdRequest.Builder().Build());
@@ -137,13 +135,13 @@ namespace Game.Tests
 			Die(host, player);
 			Assert.Equal(1, InterstitialAd.ShowCount);
 			Restart(host, "RestartLevelFromDeath");
-			Win(host, player);
+			Win(host);
 			Assert.Equal(2, InterstitialAd.ShowCount);
 
 			Restart(host, "RestartLevelFromWin");
 			Die(host, player);
 			Restart(host, "RestartLevelFromDeath");
-			Win(host, player);
+			Win(host);
 			Assert.Equal(2, InterstitialAd.ShowCount);
 			Restart(host, "RestartLevelFromWin");
 			Die(host, player);

@@ -159,23 +159,13 @@ namespace Game.Tests
 			Assert.Empty(UnityEngine.Debug.Errors);
 		}
 
-		static tk2dSpriteAnimationClip Clip(string name)
-		{
-			tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip();
-			clip.name = name;
-			clip.fps = 10f;
-			clip.wrapMode = tk2dSpriteAnimationClip.WrapMode.Once;
-			clip.frames = new[] { new tk2dSpriteAnimationFrame(), new tk2dSpriteAnimationFrame() };
-			return clip;
-		}
-
 		[Fact]
 		public void AuthorizeAnimation_Cases()
 		{
 			EngineLoop.Reset();
 			tk2dSpriteAnimator anim = new GameObject("Sprite").AddComponent<tk2dSpriteAnimator>();
 			anim.Library = new tk2dSpriteAnimation();
-			anim.Library.clips = new[] { Clip("a"), Clip("b") };
+			anim.Library.clips = new[] { Scenes.Clip("a", 10f, false, 2), Scenes.Clip("b", 10f, false, 2) };
 
 			Assert.False(AuthorizeAnimation.AuthorizePlayAnimation(null, "a", false));
 			Assert.True(AuthorizeAnimation.AuthorizePlayAnimation(anim, "a", true));
